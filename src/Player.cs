@@ -188,6 +188,8 @@ public class Player : MonoBehaviour {
         }
         // Throws if no Lights subscribed, since the delegate is invoked without a null check.
         lightsOffEvent();
+        if (resetEvent != null)
+            resetEvent();
         
         yield return null;
     }
