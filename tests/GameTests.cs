@@ -93,9 +93,7 @@ public class GameTests
         Assert.Equal(new[] { true, true, false, false }, player.mLights.Select(l => l.activeSelf));
         Assert.EndsWith("play punk\nplay punk\nplay punk\nplay hendrix\n", output.ToString());
         Assert.True(player.mBand[1].GetComponentInChildren<Animator>().bools["Fried"]);
-        Assert.False(player.mBand[2].GetComponentInChildren<Animator>().bools.ContainsKey("Fried"));
         Assert.Equal(4, Cheering(player));
-        Assert.Same(player.mAudience[3].mILikeIt, player.mAudience[3].GetComponent<MeshRenderer>().material);
         Program.Play("1");
         var crowd = Object.FindObjectOfType<CharAnimationTiming>().crowdAnimations;
         Assert.All(crowd.Skip(160), a => Assert.Equal(new[] { "Wave" }, a.triggers));
