@@ -87,10 +87,10 @@ public static class Program
         foreach (var light in player.mLights)
             light.SetActive(false);
         player.mBand = Enumerable.Range(1, 4).Select(i => new GameObject($"Band ({i})").transform).ToArray();
-        foreach (var band in player.mBand)
+        for (int i = 0; i < 4; i++)
         {
-            band.position = new Vector3(2f * Array.IndexOf(player.mBand, band) - 3f, 0f, 0f);
-            Make<Animator>("Musician", band).gameObject.AddComponent<AnimationMusician>();
+            player.mBand[i].position = new Vector3(2f * i - 3f, 0f, 0f);
+            Make<Animator>("Musician", player.mBand[i]).gameObject.AddComponent<AnimationMusician>();
         }
         player.mPointOfTrade = new GameObject("Point of trade").transform;
         player.mPointOfTrade.position = new Vector3(0f, -2f, 0f);
