@@ -28,9 +28,8 @@ public class CharAnimationTiming : MonoBehaviour {
 
             for (int j = 0; j < a.Length; j++)
             {
-                // i * a.Length only matches the 20-slot blocks when every dummy has exactly 20
-                // animators.
-                crowdAnimations[i * a.Length + j] = a[j];
+                // Each dummy fills its own block of 20 slots; those past its animators stay empty.
+                crowdAnimations[i * 20 + j] = a[j];
             }
         }
 
@@ -58,7 +57,7 @@ public class CharAnimationTiming : MonoBehaviour {
 
         for(int i = 0; i < crowdAnimations.Length; i++)
         {
-            crowdAnimations[i].Play("people_idle", -1, startTime[Random.Range(0,startTime.Length)]);
+            crowdAnimations[i]?.Play("people_idle", -1, startTime[Random.Range(0,startTime.Length)]);
 
         }
 

@@ -25,7 +25,7 @@ public class Victor_Player : MonoBehaviour {
         {
             // The lookup runs on every step of the wave; it assumes one CharAnimationTiming in the
             // scene.
-            FindObjectOfType<CharAnimationTiming>().crowdAnimations[i].SetTrigger("Wave");
+            FindObjectOfType<CharAnimationTiming>().crowdAnimations[i]?.SetTrigger("Wave");
             yield return new WaitForSeconds(0.05f);
         }
         yield return null;

@@ -215,6 +215,22 @@ public class GameTests
         });
         var greys = Enumerable.Range(0, 20).Select(i => new Color(i * 12 / 256f, i * 12 / 256f, i * 12 / 256f, 1f));
         Assert.All(timing.dummy, row => Assert.Equal(greys, row.audience.Select(s => s.color)));
+
+        // A last row of 15 keeps its own block of 20, and the first hit waves it.
+        SceneManager.Builders[1] = () =>
+        {
+            Program.BuildGame();
+            var row = Object.FindObjectOfType<CharAnimationTiming>().dummy[11].transform;
+            foreach (var member in Engine.Objects.Where(o => o.transform.parent == row).Take(5))
+                member.SetActive(false);
+        };
+        var game = Game();
+        Program.Play(game.Sequence[0].ToString());
+        Program.Play("1");
+        var crowd = Object.FindObjectOfType<CharAnimationTiming>().crowdAnimations;
+        Assert.All(crowd.Take(220), a => Assert.Equal("people_idle", a.state));
+        Assert.All(crowd.Skip(220).Take(15), a => Assert.Equal(new[] { "Wave" }, a.triggers));
+        Assert.All(crowd.Skip(235), Assert.Null);
     }
 
     [Fact]
