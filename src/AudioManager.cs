@@ -68,6 +68,9 @@ public class AudioManager : MonoBehaviour {
 
     public void PlaySFX(string tName)
     {
+        // Each use of a source starts at 0.5; the per-clip volumes below are set before Play, as a
+        // change of volume applies at once to the sound that is playing.
+        SFXSource[SFXSourceIndex].volume = 0.5f;
         switch(tName)
         {
             case "Band (1)":
@@ -98,10 +101,7 @@ public class AudioManager : MonoBehaviour {
                 break;
         }
 
-        // Volume is set back to 0.5 right after Play, so the per-clip volumes above apply only to
-        // that playback and the next use of this source starts at 0.5.
         SFXSource[SFXSourceIndex].Play();
-        SFXSource[SFXSourceIndex].volume = 0.5f;
         SFXSourceIndex = (SFXSourceIndex + 1) % SFXSource.Length;
       
         
