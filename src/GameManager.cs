@@ -231,7 +231,7 @@ public class GameManager : MonoBehaviour {
 		int n = array.Length;
 		while (n > 1)
 		{
-			int k = (int)Random.Range(0,n--);
+			int k = Random.Range(0,n--);
 			T temp = array[n];
 			array[n] = array[k];
 			array[k] = temp;
@@ -249,7 +249,7 @@ public class GameManager : MonoBehaviour {
 
 		while (rows > 1)
 		{
-			int k = (int)Random.Range(0,rows--);
+			int k = Random.Range(0,rows--);
 
 			T[] temp =  new T[col];
 
