@@ -139,21 +139,21 @@ public class GameManager : MonoBehaviour {
 		}
 
 		string seq = string.Empty;
-		int MaxNumber = 0;
+		int position = 0;
 		int k = 0 ;
 
 		// Builds the spaced display string, e.g. "IUO SAD ...": every fourth position gets a
 		// space; seq is not used after this loop.
 		while(k < Sequence.Length)												// Percorre a array Sequence e soma caracter por caracter em seq e a cada KeysPerCharacter caracteres, soma um espaço
 		{
-			if((MaxNumber+1) % (KeysPerCharacter+1) == 0)
-				seq = seq.Insert(MaxNumber," ");
+			if((position+1) % (KeysPerCharacter+1) == 0)
+				seq = seq.Insert(position," ");
 			else
 			{
-				seq = seq.Insert(MaxNumber, Sequence[k].ToString());
+				seq = seq.Insert(position, Sequence[k].ToString());
 				k++;
 			}
-			MaxNumber++;
+			position++;
 		}
 
 		
